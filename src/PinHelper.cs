@@ -2,6 +2,8 @@ using MyFirstApp.Data;
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Security.Cryptography;
+using System.Text;
 using System.Threading.Tasks;
 using Windows.Foundation;
 using Windows.Storage.Streams;
@@ -24,7 +26,7 @@ namespace MyFirstApp
 
         internal static string GetPinId(SampleDataItem content)
         {
-            return content.UniqueId.GetHashCode().ToString();
+            return Convert.ToHexString(SHA256.HashData(Encoding.UTF8.GetBytes(content.UniqueId)), 0, 8);
         }
 
         public async static Task RemovePin(SampleDataItem content)

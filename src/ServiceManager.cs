@@ -4,6 +4,8 @@ using System.Linq;
 using System.Net;
 using System.Net.Http;
 using System.Net.Http.Headers;
+using System.Security.Cryptography;
+using System.Text;
 using System.Text.RegularExpressions;
 using System.Threading.Tasks;
 using System.Xml.Linq;
@@ -18,21 +20,21 @@ namespace MyFirstApp
     {
         internal static async Task<SampleDataGroup> LoadGroupAsync(Uri url, string title)
         {
-            var cacheId = string.Join("", url.ToString().ToCharArray().Where(x => char.IsDigit(x)).ToArray());
+            var cacheId = Convert.ToHexString(SHA256.HashData(Encoding.UTF8.GetBytes(url.ToString())));
             var response = await ExecuteCachedCallAsync(async () =>
             {
                 var group = new SampleDataGroup(url.ToString(), title, null, null, title);
                 try
                 {
-                    var httpClient = new HttpClient();
+                    using var httpClient = new HttpClient();
                     httpClient.DefaultRequestHeaders.Add("user-agent", "msie10"); // hack
                     var responseXml = await httpClient.GetStringAsync(url);
                     var rss = responseXml;
                     var xml = XDocument.Parse(rss);
 
                     var items =
-                        xml.Descendants("item").Select((x) => new SampleDataItem(uniqueId: x.Element("guid").Value,
-                            title: x.Element("title").Value, subtitle: null, imagePath: GetImage(x.Element("description").Value), description: x.Element("description").Value, content: x.Element("description").Value, group: group));
+                        xml.Descendants("item").Select((x) => new SampleDataItem(uniqueId: x.Element("guid")?.Value ?? x.Element("link")?.Value,
+                            title: x.Element("title")?.Value, subtitle: null, imagePath: GetImage(x.Element("description")?.Value), description: x.Element("description")?.Value, content: x.Element("description")?.Value, group: group));
                     foreach (var item in items)
                     {
                         group.Items.Add(item);
@@ -41,6 +43,7 @@ namespace MyFirstApp
                 catch (Exception ex)
                 {
                     System.Diagnostics.Debug.WriteLine(ex.Message);
+                    throw;
                 }
 
                 return group;
@@ -94,7 +97,7 @@ namespace MyFirstApp
             var file = await Persister.GetFile((String)cacheKey, false);
             if (file != null)
             {
-                file.DeleteAsync();
+                await file.DeleteAsync();
             }
         }
 
@@ -105,7 +108,10 @@ namespace MyFirstApp
             var file = await Persister.GetFile((String)fileName, false);
 
             if (clearCache)
-                cacheKey = null;
+            {
+                await ClearCache(cacheKey);
+                file = null;
+            }
 
             if (!CheckIsNetworkAvailable())
             {
@@ -120,7 +126,7 @@ namespace MyFirstApp
                 if (DateTime.Now - fileDetails.DateModified > TimeSpan.FromDays(3))
                 {
                     // Delete the expired file - without network it cannot be refreshed
-                    file.DeleteAsync();
+                    await file.DeleteAsync();
                     throw new WebException();
                 }
 

@@ -21,7 +21,7 @@ namespace MyFirstApp
             try
             {
                 TileNotification notification = new TileNotification(xmlTile);
-                notification.Tag = content.UniqueId.GetHashCode().ToString();
+                notification.Tag = PinHelper.GetPinId(content);
                 TileUpdateManager.CreateTileUpdaterForApplication().Update(notification);
             }
             catch (Exception ex)

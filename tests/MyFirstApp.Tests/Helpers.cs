@@ -1,8 +1,8 @@
 using System;
 using System.IO;
-using System.Linq;
 using System.Net;
 using System.Net.Sockets;
+using System.Security.Cryptography;
 using System.Text;
 using System.Threading.Tasks;
 using Windows.Storage;
@@ -16,11 +16,11 @@ namespace MyFirstApp.Tests
     /// <summary>Serves one RSS body from 127.0.0.1 at a free port; on dispose, stops and removes the feed's cache.</summary>
     sealed class FeedServer : IDisposable
     {
-        /// <summary>Item 1: href .png before an earlier src .jpg. Item 2: a page, a relative image, then .JPG. Item 3: a .gif only.</summary>
+        /// <summary>Item 1: href .png before an earlier src .jpg. Item 2: a page, a relative image, then .JPG. Item 3: no guid, a .gif only.</summary>
         public const string News = @"<rss version=""2.0""><channel><title>News</title>
 <item><guid>g1</guid><title>First</title><description>&lt;img src=""http://example.com/b.jpg""/&gt;&lt;a href=""http://example.com/a.png""&gt;a&lt;/a&gt;</description></item>
 <item><guid>g2</guid><title>Second</title><description>&lt;a href=""http://example.com/page.html""&gt;p&lt;/a&gt;&lt;img src=""rel.png""/&gt;&lt;img src=""http://example.com/c.JPG""/&gt;</description></item>
-<item><guid>g3</guid><title>Third</title><description>&lt;img src=""http://example.com/d.gif""/&gt;</description></item>
+<item><link>http://example.com/3</link><title>Third</title><description>&lt;img src=""http://example.com/d.gif""/&gt;</description></item>
 </channel></rss>";
 
         private readonly HttpListener listener = new HttpListener();
@@ -55,8 +55,10 @@ namespace MyFirstApp.Tests
 
         public Uri Url { get; }
 
-        /// <summary>The digits of the URL, under which LoadGroupAsync caches the group.</summary>
-        public string CacheKey => string.Concat(Url.ToString().Where(char.IsDigit));
+        /// <summary>The SHA-256 of the URL, under which LoadGroupAsync caches the group.</summary>
+        public string CacheKey => CacheKeyOf(Url);
+
+        public static string CacheKeyOf(Uri url) => Convert.ToHexString(SHA256.HashData(Encoding.UTF8.GetBytes(url.ToString())));
 
         public void Dispose()
         {

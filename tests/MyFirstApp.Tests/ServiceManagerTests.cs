@@ -3,6 +3,7 @@ using System.IO;
 using System.Linq;
 using System.Net;
 using System.Threading.Tasks;
+using System.Xml;
 using MyFirstApp.Data;
 using Windows.Networking.Connectivity;
 using Xunit;
@@ -19,7 +20,7 @@ namespace MyFirstApp.Tests
                 SampleDataGroup group = await ServiceManager.LoadGroupAsync(server.Url, "News");
 
                 Assert.Equal(server.Url.ToString(), group.UniqueId);
-                Assert.Equal(new[] { "g1", "g2", "g3" }, group.Items.Select(x => x.UniqueId));
+                Assert.Equal(new[] { "g1", "g2", "http://example.com/3" }, group.Items.Select(x => x.UniqueId));
                 Assert.Equal(new[] { "First", "Second", "Third" }, group.Items.Select(x => x.Title));
                 Assert.Equal(new[] { "http://example.com/a.png", "http://example.com/c.JPG", null }, group.Items.Select(x => x.ImageUrl));
 
@@ -27,18 +28,21 @@ namespace MyFirstApp.Tests
                 Assert.Equal("News", cached.Title);
                 Assert.Equal(new[] { "First", "Second", "Third" }, cached.Items.Select(x => x.Title));
                 Assert.Same(cached, cached.Items[0].Group);
+
+                var other = new Uri(server.Url + "?other");
+                Assert.Equal("Other", (await ServiceManager.LoadGroupAsync(other, "Other")).Title);
+                File.Delete(Local.PathOf(FeedServer.CacheKeyOf(other) + ".cache"));
             }
         }
 
         [Fact]
-        public async Task LoadGroupAsync_GivesAnEmptyGroupForAFeedThatCannotBeParsed()
+        public async Task LoadGroupAsync_FailsAndCachesNothingForAFeedThatCannotBeParsed()
         {
             using (var server = new FeedServer("<rss><channel><item><guid>g1</guid>"))
             {
-                SampleDataGroup group = await ServiceManager.LoadGroupAsync(server.Url, "Broken");
+                await Assert.ThrowsAsync<XmlException>(() => ServiceManager.LoadGroupAsync(server.Url, "Broken"));
 
-                Assert.Equal("Broken", group.Title);
-                Assert.Empty(group.Items);
+                Assert.False(File.Exists(Local.PathOf(server.CacheKey + ".cache")));
             }
         }
 
