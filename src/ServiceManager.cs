@@ -21,7 +21,7 @@ namespace MyFirstApp
         internal static async Task<SampleDataGroup> LoadGroupAsync(Uri url, string title)
         {
             var cacheId = Convert.ToHexString(SHA256.HashData(Encoding.UTF8.GetBytes(url.ToString())));
-            var response = await ExecuteCachedCallAsync(async () =>
+            return await ExecuteCachedCallAsync(async () =>
             {
                 var group = new SampleDataGroup(url.ToString(), title, null, null, title);
                 try
@@ -29,8 +29,7 @@ namespace MyFirstApp
                     using var httpClient = new HttpClient();
                     httpClient.DefaultRequestHeaders.Add("user-agent", "msie10"); // hack
                     var responseXml = await httpClient.GetStringAsync(url);
-                    var rss = responseXml;
-                    var xml = XDocument.Parse(rss);
+                    var xml = XDocument.Parse(responseXml);
 
                     var items =
                         xml.Descendants("item").Select((x) => new SampleDataItem(uniqueId: x.Element("guid")?.Value ?? x.Element("link")?.Value,
@@ -48,8 +47,6 @@ namespace MyFirstApp
 
                 return group;
             }, cacheId);
-
-            return response;
         }
 
         private static string GetImage(string text)
@@ -94,7 +91,7 @@ namespace MyFirstApp
         public static async Task ClearCache(String cacheKey)
         {
             cacheKey = cacheKey + ".cache";
-            var file = await Persister.GetFile((String)cacheKey, false);
+            var file = await Persister.GetFile(cacheKey, false);
             if (file != null)
             {
                 await file.DeleteAsync();
@@ -105,7 +102,7 @@ namespace MyFirstApp
         {
             // Read previously cached file
             var fileName = cacheKey + ".cache";
-            var file = await Persister.GetFile((String)fileName, false);
+            var file = await Persister.GetFile(fileName, false);
 
             if (clearCache)
             {
@@ -120,7 +117,7 @@ namespace MyFirstApp
                 if (file == null)
                     throw new WebException();
 
-                var fileDetails = (file != null ? await file.GetBasicPropertiesAsync() : null);
+                var fileDetails = await file.GetBasicPropertiesAsync();
 
                 // Check if the cached file has expired
                 if (DateTime.Now - fileDetails.DateModified > TimeSpan.FromDays(3))
@@ -154,7 +151,7 @@ namespace MyFirstApp
             var result = await loadTask();
 
             // Cache the details
-            file = await Persister.GetFile((String)fileName, true);
+            file = await Persister.GetFile(fileName, true);
             await Persister.WriteFile<T>(result, file);
 
             return result;
