@@ -48,15 +48,13 @@ namespace MyFirstApp
             {
                 // GetFileAsync throws FileNotFoundException when the file is absent. Only that
                 // exception is caught; any other one reaches the caller.
-                StorageFile file = await localFolder.GetFileAsync(fileName);
-                return file;
+                return await localFolder.GetFileAsync(fileName);
             }
             catch (FileNotFoundException)
             {
                 if (createIfNotFound)
                 {
-                    StorageFile file = await localFolder.CreateFileAsync(fileName);
-                    return file;
+                    return await localFolder.CreateFileAsync(fileName);
                 }
                 else
                 {
@@ -77,9 +75,9 @@ namespace MyFirstApp
             settings.DataContractResolver = resolver;
             // ReadObject must build its serializer with the same root type T and the same
             // settings, or the written root element will not match on read.
-            DataContractSerializer deserializer = new DataContractSerializer(typeof(T), settings);
+            DataContractSerializer serializer = new DataContractSerializer(typeof(T), settings);
             // Write the object to the specfied stream (XML Content)
-            deserializer.WriteObject(stream, obj);
+            serializer.WriteObject(stream, obj);
         }
 
         public static T ReadObject<T>(Stream stream)
@@ -93,8 +91,7 @@ namespace MyFirstApp
                 settings.DataContractResolver = resolver;
                 DataContractSerializer deserializer = new DataContractSerializer(typeof(T), settings);                
                 // Read the object from the specficied Stream (XML Content)
-                T content = (T)deserializer.ReadObject(stream);
-                return content;
+                return (T)deserializer.ReadObject(stream);
             }
             catch
             {
@@ -115,7 +112,7 @@ namespace MyFirstApp
             {               
                 if (cacheFile != null)
                 {
-                    using (Stream stream = (await cacheFile.OpenStreamForWriteAsync()).AsOutputStream().AsStreamForWrite())
+                    using (Stream stream = await cacheFile.OpenStreamForWriteAsync())
                     {
                         WriteObject(stream, item);
                     }
@@ -143,8 +140,7 @@ namespace MyFirstApp
                 {
                     using (Stream stream = (await cacheFile.OpenSequentialReadAsync()).AsStreamForRead())
                     {
-                        T retValue = ReadObject<T>(stream);
-                        return retValue;
+                        return ReadObject<T>(stream);
                     }                    
                 }
             }

@@ -103,12 +103,8 @@ namespace Windows.Storage.Streams
     {
     }
 
-    public interface IOutputStream
-    {
-    }
-
     /// <summary>A Windows Runtime stream over a .NET stream.</summary>
-    internal class StreamAdapter : IInputStream, IOutputStream
+    internal class StreamAdapter : IInputStream
     {
         internal StreamAdapter(System.IO.Stream stream)
         {
@@ -123,16 +119,6 @@ namespace System.IO
 {
     public static class WindowsRuntimeStreamExtensions
     {
-        public static IOutputStream AsOutputStream(this Stream stream)
-        {
-            return new StreamAdapter(stream);
-        }
-
-        public static Stream AsStreamForWrite(this IOutputStream stream)
-        {
-            return ((StreamAdapter)stream).Stream;
-        }
-
         public static Stream AsStreamForRead(this IInputStream stream)
         {
             return ((StreamAdapter)stream).Stream;
