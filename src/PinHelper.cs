@@ -20,8 +20,7 @@ namespace MyFirstApp
         public async static Task<bool> IsPinned(SampleDataItem content)
         {
             IReadOnlyList<SecondaryTile> secondaryTiles = await SecondaryTile.FindAllAsync();
-            var tile = secondaryTiles.Where(x => x.TileId == GetPinId(content));
-            return tile.Count() > 0;
+            return secondaryTiles.Where(x => x.TileId == GetPinId(content)).Count() > 0;
         }
 
         internal static string GetPinId(SampleDataItem content)
@@ -32,10 +31,10 @@ namespace MyFirstApp
         public async static Task RemovePin(SampleDataItem content)
         {
             IReadOnlyList<SecondaryTile> tiles = await SecondaryTile.FindAllAsync();
-            SecondaryTile firstOrDefault = tiles.FirstOrDefault(x => x.TileId == GetPinId(content));
-            if (firstOrDefault != null)
+            SecondaryTile tile = tiles.FirstOrDefault(x => x.TileId == GetPinId(content));
+            if (tile != null)
             {
-                await firstOrDefault.RequestDeleteAsync();
+                await tile.RequestDeleteAsync();
             }
         }
 
